@@ -88,3 +88,9 @@ public class playerData{
         levelDataList.Add(ld);
     }
 }
+[System.Serializable]
+public struct levelData{
+    public int levelNum;
+    public int fishCount;
+    public float CompleteTime;
+}
