@@ -39,7 +39,7 @@ public class CustomTween : UnitySingleton<CustomTween>
     {
         this.transform = transform;
         this.durationTime = time;
-        dirPos = end - start;
+        dirPos = (end - start).normalized;
         dis = Vector3.Distance(start, end);
         speed = dis / time;
         isMove = true;

@@ -23,8 +23,7 @@ public class testDrawMoveLine : MonoBehaviour
 		c = UnitySingleton<cat_controller>.Instance;
 		path = new Vector3[0];
 
-		// 100 markers; an unbroken run of more than 100 frames moving or jumping would index past
-		// the list.
+		// 100 markers; a run of more than 100 frames moving or jumping reuses them from the first.
 		for (int j = 0; j < 100; j++) {
 
 			GameObject g = Object.Instantiate(cube);
@@ -37,7 +36,7 @@ public class testDrawMoveLine : MonoBehaviour
 	void Update () {
 		if (c.catState == cat_controller.eState.Jumping || c.catState == cat_controller.eState.Moving)
 		{
-			pos[i].transform.position = c.catTransform.position;
+			pos[i % pos.Count].transform.position = c.catTransform.position;
 			i++;
 		}
 		else

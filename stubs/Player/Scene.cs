@@ -162,9 +162,9 @@ public static class Scene
     /// <summary>
     /// A level, walked from left to right. On the way: two fish on the floor and one above it, the
     /// gap over a hiding block (fall through it and the cat drops below y -20), the fire and the
-    /// bat above the floor, the portal. Off the way: to the left the pit with the moving platform
-    /// and the boundary beyond it; above the floor a hanging block with a wall, a ceiling and a
-    /// thorn on its top.
+    /// bat above the floor, the portal. Off the way: to the left a wall, beyond it the pit with the
+    /// moving platform and beyond that the boundary; above the floor a hanging block with a wall,
+    /// a ceiling and a thorn on its top.
     /// </summary>
     static void Level(int number, string start, string face, string light, params Vector2[] fish)
     {
@@ -177,9 +177,10 @@ public static class Scene
         var grid = Add(level, "Grid");
         var map = Add(grid, "level", typeof(UnityEngine.Tilemaps.Tilemap));
         int mapLayer = LayerMask.NameToLayer("map");
-        Box(map, "floorLeft", "Untagged", 1, -20, 10, -14, false, mapLayer);
+        Box(map, "floorLeft", "Untagged", 0, -20, 10, -14, false, mapLayer);
+        Box(map, "wall", "Untagged", 0, -14, 1, -12, false, mapLayer);
         Box(map, "floorRight", "Untagged", 12, -16, 27, -15, false, mapLayer);
-        Box(map, "hangingBlock", "Untagged", 6, -12, 7, -10, false, mapLayer);
+        Box(map, "hangingBlock", "Untagged", 6, -13, 7, -11, false, mapLayer);
         var objects = Add(grid, "objects");
         var portal = Box(objects, "portal", "portal", 24.5f, -15, 25.5f, -13);
         portal.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.2f);
@@ -188,14 +189,15 @@ public static class Scene
             var f = Box(objects, "fish" + (i + 1), "fish", fish[i].x - 0.3f, fish[i].y - 0.3f, fish[i].x + 0.3f, fish[i].y + 0.3f);
             f.AddComponent<fishItem>();
         }
-        Box(objects, "thorn", "thorn", 6.5f, -10, 7, -9.6f);
+        Box(objects, "thorn", "thorn", 6.5f, -11, 7, -10.6f);
         Box(objects, "fire", "fire", 17.5f, -13, 18.5f, -12);
         Box(objects, "bat+20+23", "bat", 21.1f, -12.8f, 21.9f, -12.2f).AddComponent<batControler>();
-        Box(objects, "boundary", "boundary", -9, -22, -2, -18);
+        Box(objects, "boundary", "boundary", -12, -22, -5, -18);
         // Platform names give their bounds as the scripts parse them: the moving one goes up and
         // down with its top between -15 and -17; the hiding one first hides after 4 s, then every 3 s.
-        var platform = Box(objects, "moveItem-15.5-17.5-1-v", "moveItem", -2, -16, 1, -15, false, mapLayer);
-        for (int i = 0; i < 3; i++) Add(platform, "tile" + i, typeof(SpriteRenderer)).transform.localPosition = new Vector3(i - 1, 0);
+        var platform = Box(objects, "moveItem-15.5-17.5-1-v", "moveItem", -5, -16, 0, -15, false, mapLayer);
+        platform.AddComponent<moveItemControl>();
+        for (int i = 0; i < 5; i++) Add(platform, "tile" + i, typeof(SpriteRenderer)).transform.localPosition = new Vector3(i - 2, 0);
         var hiding = Box(objects, "hideBlock+4+3", "moveItem", 11, -16, 12, -15, false, mapLayer);
         hiding.AddComponent<hideBlockItem>();
         Add(hiding, "sprite", typeof(SpriteRenderer));
