@@ -53,7 +53,7 @@ public static class Scene
         Add(null, "GameController", typeof(startController));
 
         Level(1, "3+-13.999", "1+1", "0.8", new Vector2(4.5f, -13.5f), new Vector2(8.5f, -13.5f), new Vector2(15, -12.8f));
-        Level(2, "2+-13.999", "1+1", "0.6", new Vector2(5, -13.5f), new Vector2(16, -14.5f), new Vector2(19.5f, -12.8f));
+        Level(2, "2+-13.999", "-1+1", "0.6", new Vector2(5, -13.5f), new Vector2(16, -14.5f), new Vector2(19.5f, -12.8f));
         Resources.Register("Prefabs/UI/tongguan", new GameObject("tongguan", typeof(SpriteRenderer)));
         Resources.Register("Sounds/Bgms/BGM02", new AudioClip { name = "BGM02", length = 90 });
         foreach (var (clip, length) in new[] { ("click02", 0.2f), ("jump01", 0.4f), ("run01", 0.5f), ("fish01", 0.5f), ("gameOver01", 1.5f), ("levelComplete", 1.5f), ("levelClear01", 2f) })
