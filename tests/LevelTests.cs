@@ -41,6 +41,13 @@ public class LevelTests
         Until(() => CatAt.x >= x);
         Let();
     }
+    static void WalkToThePortal()
+    {
+        Hold(100, 0);
+        Until(() => Cat.catState == cat_controller.eState.Complete);
+        Let();
+        Frames(60);
+    }
     static void Place(string path, Vector3 at) => Game.Find(path).transform.position = at;
 
     [Fact]
@@ -285,20 +292,14 @@ public class LevelTests
     public void TheCompleteScreenReplaysTheLevelOrGoesHome()
     {
         Open(1);
-        Hold(100, 0);
-        Until(() => Cat.catState == cat_controller.eState.Complete);
-        Let();
-        Frames(60);
+        WalkToThePortal();
         Game.Run("click " + Complete + "menu/replay", "frames 2");
         Assert.Equal(5000, Game.Find("gameUI/completeUI").transform.localPosition.x);
         Assert.True(CatAt == new Vector3(3, -13.999f, 0));
         Assert.True(Game.Find("level1" + Objects + "fish1").activeSelf);
         Assert.Equal(0, UnitySingleton<eachlevelData>.Instance.GetFishNum);
 
-        Hold(100, 0);
-        Until(() => Cat.catState == cat_controller.eState.Complete);
-        Let();
-        Frames(60);
+        WalkToThePortal();
         Game.Run("click " + Complete + "menu/home");
         Assert.Null(GameObject.FindGameObjectWithTag("level"));
         Assert.True(Game.Find("Canvas/mainUI").activeInHierarchy);
@@ -309,20 +310,14 @@ public class LevelTests
     public void NextLevelLoadsTheNextUntilTheEndScreenLeadsBackToTheMenu()
     {
         Open(1);
-        Hold(100, 0);
-        Until(() => Cat.catState == cat_controller.eState.Complete);
-        Let();
-        Frames(60);
+        WalkToThePortal();
         Game.Run("click " + Complete + "menu/nextLevel", "frames 2");
         Assert.Equal("level2", GameObject.FindGameObjectWithTag("level").name);
         Assert.Equal("level2", Game.Get<TMP_Text>("Canvas/InGameUI/LevelText/level1").text);
         Assert.True(CatAt == new Vector3(2, -13.999f, 0));
 
         Frames(45);
-        Hold(100, 0);
-        Until(() => Cat.catState == cat_controller.eState.Complete);
-        Let();
-        Frames(60);
+        WalkToThePortal();
         Game.Run("click " + Complete + "menu/nextLevel", "frames 2");
         Assert.Null(GameObject.FindGameObjectWithTag("level"));
         Assert.True(Game.Find("tongguan(Clone)").activeSelf);

@@ -86,7 +86,6 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
         public static float Clamp01(float f) => f < 0 ? 0 : f > 1 ? 1 : f;
-        public static float Clamp(float f, float min, float max) => f < min ? min : f > max ? max : f;
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -77,7 +77,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => Engine.FindActive(go => go.name == name);
         public static GameObject FindGameObjectWithTag(string tag) => Engine.FindActive(go => go.tag == tag);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.FindAllActive(go => go.tag == tag).ToArray();
     }
 
@@ -88,7 +87,7 @@ namespace UnityEngine
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
         public override string name { get => owner.name; set => owner.name = value; }
-        public string tag { get => owner.tag; set => owner.tag = value; }
+        public string tag => owner.tag;
         public bool CompareTag(string t) => owner.tag == t;
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public T GetComponent<T>() => owner.GetComponent<T>();

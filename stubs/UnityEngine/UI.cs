@@ -16,7 +16,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void Invoke() { foreach (var call in calls.ToArray()) call(); }
     }
 
@@ -24,19 +23,17 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
         public void Invoke(T0 arg0) { foreach (var call in calls.ToArray()) call(arg0); }
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
     public class PointerEventData { }
 }
 
@@ -77,7 +74,6 @@ namespace UnityEngine.UI
     public class ToggleGroup : MonoBehaviour
     {
         internal readonly List<Toggle> toggles = new List<Toggle>();
-        public bool allowSwitchOff;
         internal void NotifyToggleOn(Toggle on)
         {
             foreach (var t in toggles.ToArray())
@@ -108,18 +104,15 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
-        /// <summary>A click flips it, but an "on" toggle in a group that allows no switch-off stays on.</summary>
+        /// <summary>A click flips it, but an "on" toggle in a group stays on.</summary>
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (!(m_IsOn && m_Group && !m_Group.allowSwitchOff)) isOn = !m_IsOn;
+            if (!(m_IsOn && m_Group)) isOn = !m_IsOn;
         }
         public override string Describe() => $"isOn {m_IsOn}";
     }
 
-    public class Graphic : MonoBehaviour
-    {
-        public Color color = Color.white;
-    }
+    public class Graphic : MonoBehaviour { }
 
     public class Image : Graphic
     {
