@@ -56,7 +56,7 @@ public static class Player
                     break;
                 case "slide": Find(words[1]).GetComponent<Slider>().value = float.Parse(words[2]); break;
                 case "type":
-                    Find(words[1]).GetComponents<Text>().Concat(Engine.Walk(new[] { Find(words[1]) }).SelectMany(g => g.GetComponents<Text>()))
+                    Engine.Walk(new[] { Find(words[1]) }).SelectMany(g => g.GetComponents<Text>())
                         .First().text = string.Join(" ", words.Skip(2));
                     break;
                 case "show": Show(Find(words[1])); break;

@@ -39,15 +39,14 @@ namespace UnityEngine
         static string dataPath = "data";
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate = -1;
-        internal static bool quitRequested;
         /// <summary>The folder the Player is told, created when missing.</summary>
         public static string persistentDataPath
         {
             get { Directory.CreateDirectory(dataPath); return dataPath; }
             set => dataPath = value;
         }
-        public static bool isQuitting => quitRequested;
-        public static void Quit() => quitRequested = true;
+        public static bool isQuitting { get; internal set; }
+        public static void Quit() => isQuitting = true;
     }
 
     public static class Debug

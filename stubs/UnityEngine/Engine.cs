@@ -50,7 +50,7 @@ namespace UnityEngine
             Input.touches.Clear();
             GUI.labels.Clear();
             Time.Reset();
-            Application.quitRequested = false;
+            Application.isQuitting = false;
             loading = true;
         }
 
