@@ -56,7 +56,7 @@ public class LevelTests
         gameData.saveData(new playerData(1, 2, 9.25f));
         Open(1);
         Assert.True(CatAt == new Vector3(3, -13.999f, 0));
-        Assert.Equal(0.8f, Game.Get<Light2D>("Global Light 2D").intensity);
+        Assert.Equal(0.8f, Game.Get<Light2D>("GlobalLight2D").intensity);
         Assert.Equal("level1", Game.Get<TMP_Text>("Canvas/InGameUI/LevelText/level1").text);
         Assert.Equal("9.25s", Game.Get<TMP_Text>("Canvas/InGameUI/levelInfo/BestTimeNode/bestTime").text);
         Assert.Equal("heart", Game.Get<Image>(Hearts + "heart1").sprite.name);
@@ -72,7 +72,7 @@ public class LevelTests
         Open(2);
         Assert.True(CatAt == new Vector3(2, -13.999f, 0));
         Assert.Equal(-1, Cat.catTransform.localScale.x);
-        Assert.Equal(0.6f, Game.Get<Light2D>("Global Light 2D").intensity);
+        Assert.Equal(0.6f, Game.Get<Light2D>("GlobalLight2D").intensity);
     }
 
     [Fact]

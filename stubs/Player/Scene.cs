@@ -41,7 +41,7 @@ public static class Scene
         // The path markers follow the cat from the cat's own object, so their Start finds the cat
         // active rather than making a second one.
         cat.GetComponent<testDrawMoveLine>().cube = Prefab(new GameObject("cube", typeof(SpriteRenderer)));
-        Add(null, "Global Light 2D", typeof(Light2D)).tag = "light2D";
+        Add(null, "GlobalLight2D", typeof(Light2D)).tag = "light2D";
         var portalEffect = Add(null, "portalParticle", typeof(ParticleSystem), typeof(initPortalParticle), typeof(AttachGameObjectsToParticles));
         var particles = portalEffect.GetComponent<ParticleSystem>();
         var main = particles.main;
