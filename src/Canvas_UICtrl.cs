@@ -11,6 +11,10 @@ public class Canvas_UICtrl : UICtrl
     /// Makes sure the close button handler is added only on the first opening of settings.
     /// </summary>
     bool firstAddClostButton;
+    /// <summary>
+    /// The data loaded at the latest opening of settings, which the close handler saves.
+    /// </summary>
+    playerData pd;
     void Awake()
     {
         base.Awake();
@@ -65,11 +69,12 @@ public class Canvas_UICtrl : UICtrl
         // right, so the two must stay paired.
         view["mainUI/cat"].transform.Translate(Vector2.left * 8, Space.World);
         view["mainUI/settingsUI"].SetActive(true);
-        playerData pd = gameData.loadData();
+        pd = gameData.loadData();
         Slider bgmVolumeSlider = view["mainUI/settingsUI/bgmVolumeSliderNode/bgmVolumeSlider"].GetComponent<Slider>();
         // The sliders start at the saved volumes. Changes apply at once but are only written to
         // disk by the close handler.
         bgmVolumeSlider.value = pd.BGMVolume;
+        bgmVolumeSlider.onValueChanged.RemoveAllListeners();
         bgmVolumeSlider.onValueChanged.AddListener((float value) =>
         {
             UnitySingleton<SoundsManager>.Instance.setBGMVolume(value);
@@ -78,6 +83,7 @@ public class Canvas_UICtrl : UICtrl
         );
         Slider soundEffectVolumeSlider = view["mainUI/settingsUI/soundEffectVolumeSliderNode/soundEffectVolumeSlider"].GetComponent<Slider>();
         soundEffectVolumeSlider.value = pd.SoundEffectVolume;
+        soundEffectVolumeSlider.onValueChanged.RemoveAllListeners();
         soundEffectVolumeSlider.onValueChanged.AddListener((float value) =>
         {
             UnitySingleton<SoundsManager>.Instance.setEffectVolume(value);

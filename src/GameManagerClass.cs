@@ -74,9 +74,8 @@ public class GameManagerClass :UnitySingleton<GameManagerClass>
         UnitySingleton<eachlevelData>.Instance.catFaceDir = Vector3.one;
         //修改猫的初始位置
         var properties = levelgameobject.GetComponent<SuperTiled2Unity.SuperCustomProperties>().m_Properties;
-        // With one property or none, or when there is no catInitPos entry, the start is (3,
-        // -13.999).
-        if (properties.Count>1)
+        // With no properties, or when there is no catInitPos entry, the start is (3, -13.999).
+        if (properties.Count>0)
         {
             UnitySingleton<eachlevelData>.Instance.catInit = new Vector2(3, -13.999f);
             for (int i = 0; i < properties.Count; i++)

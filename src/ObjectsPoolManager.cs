@@ -2,8 +2,9 @@
  * Pools the level-select cells under the object tagged rootPool. initPool clones a template a
  * fixed number of times, adds ChooseLevel to each clone's levelCell child, and parks the clones
  * inactive. getObjectInPool hands out the first parked cell with its three fish icons hidden.
- * addToObjectsPool turns the icons back on and parks a cell again. initPool must run before the
- * other two methods, which use the list and root it sets.
+ * An empty pool makes one more cell the same way. addToObjectsPool turns the icons back on and
+ * parks a cell again. initPool must run before the other two methods, which use the list and root
+ * it sets.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -54,10 +55,12 @@ for (int i = 0; i < num; i++)
             gameObject.transform.Find("showpoint/fishNode3/fish3").gameObject.SetActive(false);
         return gameObject;
         }
-       // When the pool is empty, the template is cloned directly. That clone is not parented to
-       // the root, gets no ChooseLevel, and keeps the template's fish icon states.
+       // When the pool is empty, one more cell is made as initPool makes them and handed out.
        gameObject = Object.Instantiate(gameObjectCelll);
-        return gameObject;
+        gameObject.transform.parent = rootTransform;
+        gameObject.transform.Find("levelCell").gameObject.AddComponent<ChooseLevel>();
+        objectsPool.Add(gameObject);
+        return getObjectInPool();
     }
 /// <summary>
 /// 加入对象池

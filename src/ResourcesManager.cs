@@ -106,10 +106,10 @@ public class ResourcesManager
     public static void removePrefab(string name)
     {
         name = name ?? "";
-        // This looks up the sprite cache, so the key must match the one used there.
-        if (UI_Res.ContainsKey(name))
+        // Prefabs are cached under their full path, such as "Prefabs/Level/level1".
+        if (Prefab_Res.ContainsKey(name))
         {
-            UI_Res.Remove(name);
+            Prefab_Res.Remove(name);
         }
     }
 }

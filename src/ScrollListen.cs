@@ -93,11 +93,13 @@ public class ScrollListen : MonoBehaviour
         {
             GameObject zuobi = transform.Find("zuobiqi").GetChild(0).gameObject;
             zuobi.SetActive(true);
+            // The count starts again at zero, so a later tenth tap would add the listener again.
+            zuobi.transform.GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
             zuobi.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(delegate ()
             {
                 // The typed number sets the count: levels 1 to count-1 get 3 fish and time 1.
-                // Non-numeric text makes int.Parse throw.
-                int levelCount = int.Parse(zuobi.transform.GetChild(0).Find("Text").GetComponent<Text>().text);
+                // Non-numeric text counts as 0, so nothing is unlocked.
+                int.TryParse(zuobi.transform.GetChild(0).Find("Text").GetComponent<Text>().text, out int levelCount);
                 for (int i = 1; i < levelCount; i++)
                 {
                     gameData.updateLevelData(i, 3, 1f);
@@ -191,12 +193,12 @@ public class ScrollListen : MonoBehaviour
         int firstPageIndex = pageNum;
         int minIndex = 0;
         // Adds one toggle per page, counting pageNum down to 0, while the names count up from
-        // page1.
+        // page1. Without coming, it stops at the first page that had a toggle before this call.
         while (pageNum >= 0)
         {
             if (!UnitySingleton<GameManagerClass>.Instance.coming)
             {
-                if (pageNum + 1 < toggles.Count) break;//对于订阅者有的就不再订阅了，必须是update的时候才会运行这句话
+                if (pageNum < toggles.Count - minIndex) break;//对于订阅者有的就不再订阅了，必须是update的时候才会运行这句话
             }
             GameObject pageIcon = Instantiate(pageCell);
             pageIcon.name = string.Format("page{0}",minIndex+1);

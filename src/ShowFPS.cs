@@ -18,7 +18,7 @@ public class ShowFPS : MonoBehaviour
 
 	void Start()
 	{
-		nowTime = Time.realtimeSinceStartup;
+		nowTime = 0;
 		style = new GUIStyle();
 		style.fontSize = 40;
 		style.normal.textColor = new Color(255, 255, 255);

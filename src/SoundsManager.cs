@@ -64,9 +64,9 @@ public class SoundsManager : UnitySingleton<SoundsManager>
 
     public void playBGM(string url, bool isLoop = true)
     {
-        // A new AudioSource is added on every call; any source from an earlier call stays on the
-        // object.
-        bgmSource = gameObject.AddComponent<AudioSource>(); ;
+        // One source plays the music, so a new track replaces the one playing.
+        if (bgmSource == null)
+            bgmSource = gameObject.AddComponent<AudioSource>(); ;
         bgmSource.clip = ResourcesManager.loadBGMAudioClip(url);
         bgmSource.volume = BGMVolume;
         bgmSource.loop = isLoop;
@@ -90,8 +90,9 @@ public class SoundsManager : UnitySingleton<SoundsManager>
 
         effectSources[nowEffect].clip = clip;
         effectSources[nowEffect].loop = isLoop;
-        // PlayOneShot plays the clip it is given, so the loop flag set above does not repeat it.
-        effectSources[nowEffect].PlayOneShot(clip);
+        effectSources[nowEffect].volume = EffectVolume;
+        // Play, not PlayOneShot, so the loop flag set above repeats the clip.
+        effectSources[nowEffect].Play();
         nowEffect++;
         // Wraps after four effects, so a fifth call reuses the first source, e.g. calls 0,1,2,3
         // then 0.
@@ -105,6 +106,7 @@ public class SoundsManager : UnitySingleton<SoundsManager>
     {
         if (effects.ContainsKey(name))
         {
+            Destroy(effects[name]);
             effects.Remove(name);
         }
     }
@@ -117,11 +119,12 @@ public class SoundsManager : UnitySingleton<SoundsManager>
             AudioClip clip = ResourcesManager.loadAudioClip(name);
             source.clip = clip;
             source.volume = EffectVolume;
-            // On a failed load the new AudioSource stays on the object without being cached, so
-            // each retry adds another one.
+            source.mute = EffectMuted == 1;
+            // On a failed load the new AudioSource is removed again, so a retry adds no more.
             if (source.clip == null)
             {
                 Debugger.LogWarning("加载ResourcesManager音频出错!");
+                Destroy(source);
                 return;
             }
             effects.Add(name, source);
@@ -140,9 +143,11 @@ public class SoundsManager : UnitySingleton<SoundsManager>
             AudioSource source = gameObject.AddComponent<AudioSource>();
             AudioClip clip = ResourcesManager.loadAudioClip(name);
             source.clip = clip;
+            source.mute = EffectMuted == 1;
             if (source.clip == null)
             {
                 Debugger.LogWarning("加载ResourcesManager音频出错!");
+                Destroy(source);
                 return;
             }
             effects.Add(name, source);
@@ -203,6 +208,10 @@ public class SoundsManager : UnitySingleton<SoundsManager>
             {
                 effectSources[i].mute = isMute;
             }
+            foreach (AudioSource effect in effects.Values)
+            {
+                effect.mute = isMute;
+            }
             EffectMuted = isMute ? 1 : 0;
             PlayerPrefs.SetInt("EffectMUTED", EffectMuted);
         }
@@ -224,13 +233,14 @@ public class SoundsManager : UnitySingleton<SoundsManager>
         {
             return;
         }
-        // Only the cached named effects are updated here, not the four round-robin sources.
+        // Only the cached named effects are updated here; playEffect sets the round-robin
+        // sources' volume at each play.
         foreach (AudioSource effect in effects.Values)
         {
             effect.volume = volume;
         }
-        // The effect volume is not written to PlayerPrefs, unlike the BGM volume.
         EffectVolume = volume;
+        PlayerPrefs.SetFloat("EffectVolume", volume);
     }
 
     public

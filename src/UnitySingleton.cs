@@ -55,7 +55,8 @@ public abstract class UnitySingleton<T> : MonoBehaviour where T : Component
     {
         // A subclass that overrides Awake must call base.Awake, or this registration and the
         // removal of duplicates do not happen.
-        if (_instance == null)
+        // Instance may already have found this object in the scene before its Awake ran.
+        if (_instance == null || _instance == this)
         {
             _instance = this as T;
             // 设置该脚本挂载物体为跨场景不删除  

@@ -94,6 +94,8 @@ public class cat_collider : MonoBehaviour
     IEnumerator restartGame(int deadID)
     {
         replayWudi = true;
+        // A timer left from an earlier death would end this respawn's five seconds early.
+        CancelInvoke("wudihuifu");
         Invoke("wudihuifu", 5);
         c.catTransform.eulerAngles = Vector3.zero;
         if (c.catPosDir == cat_controller.ePosDirection.LEFT)

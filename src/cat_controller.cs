@@ -126,18 +126,19 @@ public class cat_controller : UnitySingleton<cat_controller>
     }
 
     /// <summary>
-    /// When a block vanishes and there is no map directly under the cat, it falls from rest.
-    /// catPosDir is set to UP so initJumpState uses its drop path.
+    /// When a block vanishes while the cat stands and there is no map directly under it, it falls
+    /// from rest. catPosDir is set to UP so initJumpState uses its drop path, which also leaves the
+    /// item the cat stood on. A block that vanished during a pause is checked again on resume.
     /// </summary>
     private void blockDisappear(string eventName, object data)
     {
-        if(!Physics2D.Raycast(catTransform.position, downDir, 0.1f, 1 << LayerMask.NameToLayer("map")))
+        if(catState == eState.WaitingForInput && !Physics2D.Raycast(catTransform.position, downDir, 0.1f, 1 << LayerMask.NameToLayer("map")))
         {
             jumpSpeed = 0;
             catState = eState.Jumping;
-            onMoveItem =false;
             catPosDir = ePosDirection.UP;
             initJumpState();
+            onMoveItem =false;
         }
     }
 
@@ -148,14 +149,18 @@ public class cat_controller : UnitySingleton<cat_controller>
     {
         catTransform.parent = player;
         onMoveItem = false;
+        currentMoveItem = null;
     }
 
     private void pauseCatRecover(string eventName, object data)
     {
-        catState = (eState)saveState;
+        // Replay has already reset the cat, so only a cat still paused gets its state back.
+        if (catState == eState.Pause)
+            catState = (eState)saveState;
         SpriteRenderer spr = catTransform.GetComponent<SpriteRenderer>();
         spr.color = Color.white;
         spr.enabled = true;
+        blockDisappear(eventName, data);
     }
 
     /// <summary>

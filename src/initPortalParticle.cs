@@ -11,6 +11,12 @@ public class initPortalParticle : MonoBehaviour
         Singleton<EventManager>.Instance.addListener("showCompleteUI", HideParticle);
         Singleton<EventManager>.Instance.addListener("showMainUI", HideParticle);
     }
+    private void OnDisable()
+    {
+        Singleton<EventManager>.Instance.removeListener("changeLevelInitParticle", initPosition);
+        Singleton<EventManager>.Instance.removeListener("showCompleteUI", HideParticle);
+        Singleton<EventManager>.Instance.removeListener("showMainUI", HideParticle);
+    }
     private void HideParticle(string eventName, object data)
     {
         transform.position = Vector3.one * 1000;

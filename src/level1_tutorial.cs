@@ -41,6 +41,7 @@ public class level1_tutorial : MonoBehaviour
 
     void OnDisable()
     {
+          Singleton<EventManager>.Instance.removeListener("showCompleteUI",destoryTutorial);
           //on  pause game
           Singleton<EventManager>.Instance.removeListener("pauseGame", pause);
 

@@ -1,5 +1,5 @@
 /*
- * Runs the pause panel. Each time it is enabled it moves to the position held in tempV3,
+ * Runs the pause panel. Each time it is enabled it moves to y 600, held in tempV3,
  * broadcasts "pauseGame", pauses music and sound effects, and pushes the level1 tutorial animation
  * behind other sprites. Update then plays a four-phase bounce that ends at the local origin. Start
  * attaches buttons to the home, replay and continue children. Each button sets the time scale back
@@ -20,6 +20,7 @@ public class showInGameSettings : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
+        tempV3 = new Vector3(0, 600, 0);
         transform.localPosition = tempV3;
         showing = true;
         count = 0;
@@ -81,7 +82,7 @@ public class showInGameSettings : MonoBehaviour
     }
 
     /// <summary>
-    /// This is the running position for the slide-in. The first run goes from y 600 down to -205 in
+    /// This is the running position for the slide-in. Each run goes from y 600 down to -205 in
     /// steps of 35, up to 50 in steps of 15, down to -30 in steps of 10, and up to 10 in steps of
     /// 5, then snaps to zero.
     /// </summary>

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using SuperTiled2Unity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Experimental.Rendering.Universal;
@@ -73,6 +75,11 @@ public class LevelTests
         Assert.True(CatAt == new Vector3(2, -13.999f, 0));
         Assert.Equal(-1, Cat.catTransform.localScale.x);
         Assert.Equal(0.6f, Game.Get<Light2D>("GlobalLight2D").intensity);
+
+        Game.Run("click Canvas/InGameUI/inGamingSettings", "frames 2", "click " + Pause + "home");
+        Resources.Load<GameObject>("Prefabs/Level/level2").GetComponent<SuperCustomProperties>().m_Properties.RemoveAll(p => p.m_Name != "catInitPos");
+        Open(2);
+        Assert.True(CatAt == new Vector3(2, -13.999f, 0));
     }
 
     [Fact]
@@ -241,15 +248,36 @@ public class LevelTests
     public void AHidingBlockDropsTheCatWhichDiesBelowMinusTwenty()
     {
         Open(1);
+        var left = new List<object>();
+        Singleton<EventManager>.Instance.addListener("onTheNormal", (name, item) => left.Add(item));
         Hold(100, 0);
         Until(() => Cat.onMoveItem);
         Let();
         Assert.Equal(-14.999f, CatAt.y, 3);
         Until(() => Cat.catState == cat_controller.eState.Jumping, 200);
         Assert.Equal(Vector3.zero, Game.Find("level1" + Objects + "hideBlock+4+3").transform.localScale);
+        Assert.Equal(new object[] { Game.Find("level1" + Objects + "hideBlock+4+3") }, left);
         Until(() => Deaths == 1, 120);
         Assert.True(CatAt.y < -20);
         Assert.Equal("heart_grey", Game.Get<Image>(Hearts + "heart3").sprite.name);
+    }
+
+    [Fact]
+    public void AHidingBlockThatVanishesDuringAPauseDropsTheCatOnlyAfterIt()
+    {
+        Open(1);
+        Hold(100, 0);
+        Until(() => Cat.onMoveItem);
+        Let();
+        Until(() => Game.Get<SpriteRenderer>("level1" + Objects + "hideBlock+4+3/sprite").color.a < 1, 200);
+        Game.Run("click Canvas/InGameUI/inGamingSettings", "frames 40");
+        Assert.Equal(Vector3.zero, Game.Find("level1" + Objects + "hideBlock+4+3").transform.localScale);
+        Assert.Equal(cat_controller.eState.Pause, Cat.catState);
+        Assert.Equal(-14.999f, CatAt.y, 3);
+
+        Game.Run("click " + Pause + "continue", "frames 1");
+        Assert.Equal(cat_controller.eState.Jumping, Cat.catState);
+        Assert.True(CatAt.y < -15.5f);
     }
 
     [Fact]
@@ -354,6 +382,9 @@ public class LevelTests
         Assert.True(Game.Find("GameController").GetComponents<AudioSource>()[0].isPlaying);
         Assert.True(Game.Find("gameUI/joyStick_ui").activeSelf);
         Assert.NotEqual(batX, Game.Find(bat).transform.position.x);
+
+        Game.Run("click Canvas/InGameUI/inGamingSettings", "frames 1");
+        Assert.Equal(565, Game.Find(Pause.TrimEnd('/')).transform.localPosition.y);
     }
 
     [Fact]
@@ -361,11 +392,15 @@ public class LevelTests
     {
         Open(1);
         WalkRightTo(5);
+        Jump();
+        Frames(10);
         Game.Run("click Canvas/InGameUI/inGamingSettings", "frames 2", "click " + Pause + "replay", "frames 1");
         Assert.Equal(1, Time.timeScale);
         Assert.False(Game.Find("Canvas/pauseBG").activeSelf);
         Assert.True(CatAt == new Vector3(3, -13.999f, 0));
         Assert.True(Game.Find("level1" + Objects + "fish1").activeSelf);
+        Frames(60);
+        Assert.True(CatAt == new Vector3(3, -13.999f, 0));
 
         Game.Run("click Canvas/InGameUI/inGamingSettings", "frames 2", "click " + Pause + "home");
         Assert.Equal(1, Time.timeScale);
@@ -398,6 +433,13 @@ public class LevelTests
         Frames(30);
         Assert.NotEqual(before, CatAt.y, 2);
         Assert.Equal(gap, CatAt.y - platform.position.y, 3);
+
+        Place("level1" + Objects + "thorn", CatAt);
+        Frames(1);
+        Until(() => Cat.catState == cat_controller.eState.WaitingForInput, 300);
+        Hold(-100, 0);
+        Frames(40);
+        Assert.Equal(cat_controller.ePosDirection.LEFT, Cat.catPosDir);
     }
 
     [Fact]
@@ -410,5 +452,15 @@ public class LevelTests
         Assert.Equal(100, markers.Count);
         Assert.All(markers.Take(10), at => Assert.Equal(3, at.x));
         Assert.True(markers[0].y > -13.999f && markers[9].y > markers[0].y + 1);
+
+        WalkRightTo(9.8f);
+        Until(() => Time.frameCount % 60 == 0);
+        Hold(100, 0);
+        Jump();
+        Frames(5);
+        Let();
+        var output = Game.Run("frames 120");
+        Assert.Equal(1, Deaths);
+        Assert.DoesNotContain("Exception", output);
     }
 }

@@ -73,6 +73,12 @@ public class MenuTests
         Assert.Equal(0.2f, Source("BGM02").volume);
         Game.Run("click " + Menu + "settingButton");
         Assert.Equal(0.2f, Game.Get<Slider>(Settings + "bgmVolumeSliderNode/bgmVolumeSlider").value);
+
+        Game.Run("click " + Settings + "closeNode/closeButton");
+        gameData.updateLevelData(1, 2, 30);
+        Game.Run("click " + Menu + "settingButton", "slide " + Settings + "bgmVolumeSliderNode/bgmVolumeSlider 0.4",
+            "click " + Settings + "closeNode/closeButton");
+        Assert.Equal((2, 0.4f), (gameData.loadData().reachedLevel, gameData.loadData().BGMVolume));
     }
 
     [Fact]
@@ -122,6 +128,12 @@ public class MenuTests
         Game.Run("click " + List + "levelPage/page3");
         Assert.Equal(13, Game.Find("rootPool").transform.childCount);
         Assert.Equal(new[] { "level31", "level32" }, Children(Cells));
+
+        GameObject cell = null;
+        for (int i = 0; i < 14; i++) cell = Singleton<ObjectsPoolManager>.Instance.getObjectInPool();
+        Assert.Same(Game.Find("rootPool").transform, cell.transform.parent);
+        Assert.NotNull(cell.transform.Find("levelCell").GetComponent<ChooseLevel>());
+        Assert.False(cell.transform.Find("showpoint/fishNode1/fish1").gameObject.activeSelf);
     }
 
     static string[] Children(string path) =>
@@ -165,6 +177,8 @@ public class MenuTests
     [Fact]
     public void SoundsPlayPauseAndStop()
     {
+        Sounds.playBGM("BGM02");
+        Assert.Single(Game.Find("GameController").GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "BGM02");
         Sounds.playGameEffect("fish01");
         Assert.True(Source("fish01").isPlaying);
         Assert.Equal(0.5f, Source("fish01").volume);
@@ -205,8 +219,11 @@ public class MenuTests
     public void MutesAreKeptInPlayerPrefs()
     {
         Sounds.init();
+        Sounds.playGameEffect("fish01");
         Sounds.setBGMMute(true);
         Sounds.setEffectMute(true);
+        Sounds.playGameEffect("jump01");
+        Assert.True(Source("fish01").mute && Source("jump01").mute);
         Assert.Equal(1, PlayerPrefs.GetInt("BGMMUTED"));
         Assert.Equal(1, PlayerPrefs.GetInt("EffectMUTED"));
 

@@ -107,6 +107,24 @@ public class RulesTests
         Assert.Null(ResourcesManager.loadBGMAudioClip("jump01"));
     }
 
+    class ReadsTheTweenInAwake : MonoBehaviour
+    {
+        void Awake() => _ = UnitySingleton<CustomTween>.Instance;
+    }
+
+    [Fact]
+    public void ASingletonFoundBeforeItsOwnAwakeKeepsItsObject()
+    {
+        var holder = new GameObject("holder");
+        holder.SetActive(false);
+        holder.AddComponent<ReadsTheTweenInAwake>();
+        var tween = holder.AddComponent<CustomTween>();
+        holder.SetActive(true);
+        Engine.FlushDestroys();
+        Assert.True(holder);
+        Assert.Same(tween, UnitySingleton<CustomTween>.Instance);
+    }
+
     [Fact]
     public void TweenMovesAndRotatesOverItsDuration()
     {

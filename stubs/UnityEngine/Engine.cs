@@ -211,6 +211,9 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour owner, string method, float time, float rate) =>
             timers.Add((owner, method, Time.time + time, rate));
 
+        internal static void CancelInvoke(MonoBehaviour owner, string method) =>
+            timers.RemoveAll(t => t.owner == owner && t.method == method);
+
         static void StepTimers()
         {
             for (int i = 0; i < timers.Count; i++)

@@ -110,6 +110,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Invoke(this, methodName, time, repeatRate);
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
     }
 
     public enum Space { World, Self }
