@@ -880,6 +880,7 @@ public class cat_controller : UnitySingleton<cat_controller>
                 catPosDir = ePosDirection.DOWN;
                 downDir = Vector2.down;
                 cexiangshang = false;
+                overPlatform = false;
                 if (hitRayDown.collider.CompareTag("moveItem"))
                 {
                     currentMoveItem = hitRayDown.collider.gameObject;

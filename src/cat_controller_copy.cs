@@ -711,6 +711,7 @@ public class cat_controller_copy : UnitySingleton<cat_controller>
                 catState = eState.WaitingForInput;
                 catPosDir = ePosDirection.DOWN;
                 downDir = Vector2.down;
+                overPlatform = false;
                 return;
             }
         }
