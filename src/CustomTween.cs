@@ -13,7 +13,7 @@ public class CustomTween : UnitySingleton<CustomTween>
     /// The step does not use Time.deltaTime, so the real time a motion takes depends on the frame
     /// rate.
     /// </summary>
-    const float timePerFrame = 0.016666668f;
+    const float timePerFrame = 1 / 60f;
     float durationTime;
     float currentTime;
     float speed;

@@ -14,7 +14,7 @@ public class batControler : MonoBehaviour
     /// This is a fixed step rather than Time.deltaTime, so speed is in units per 60th of a second.
     /// At speed 2 the bat moves about 0.033 units each frame.
     /// </summary>
-    private float TimePerFrame = 0.0166666675f;
+    private float TimePerFrame = 1 / 60f;
     enum eDir
     { //按照顺时针排序
         zuoxia = 0,
@@ -81,7 +81,7 @@ public class batControler : MonoBehaviour
     }
     void pauseCatRecover(string eventName, object data)
     {
-        TimePerFrame = 0.0166666675f;
+        TimePerFrame = 1 / 60f;
         transform.GetComponent<SpriteRenderer>().color = Color.white;
     }
     void pause(string eventName, object data)

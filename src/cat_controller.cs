@@ -62,7 +62,7 @@ public class cat_controller : UnitySingleton<cat_controller>
 
     const float verticalAccelerate = -20f;
 
-    const float timePerFrame = 0.01666666666f;
+    const float timePerFrame = 1 / 60f;
 
     bool checkFrontRayInJumping;
     bool changedDirecttionInJumping;
@@ -241,7 +241,7 @@ public class cat_controller : UnitySingleton<cat_controller>
     {
         UnitySingleton<SoundsManager>.Instance.playRunEffect("run01");
 
-        catTransform.Translate(facingDir * 4f *  Time.deltaTime, Space.World);
+        catTransform.Translate(facingDir * MoveSpeed * Time.deltaTime, Space.World);
 
         catState = eState.WaitingForInput;
         catCurrentPos = catTransform.position;
@@ -826,7 +826,7 @@ public class cat_controller : UnitySingleton<cat_controller>
 
         // Horizontal drift per frame. A full stick (1) gives about 0.067 units per frame; the
         // wall-release nudges of 0.1 and 0.2 give 0.0067 and 0.013.
-        moveVector.x *= 0.06666667f;
+        moveVector.x *= MoveSpeed * timePerFrame;
 
         // Position uses the speed from before this frame's gravity is applied, so the first frame
         // of a full jump rises 9 * 0.0167 = 0.15 units.

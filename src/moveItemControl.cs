@@ -269,7 +269,7 @@ public class moveItemControl : MonoBehaviour
     /// This is a fixed 1/60 step. Pause sets it to zero, so move translates nothing while dir stays
     /// as it was.
     /// </summary>
-    private float timePerFrame = 0.0166666675f;
+    private float timePerFrame = 1 / 60f;
     void move()
     {
         transform.Translate(dir * Speed*timePerFrame);
@@ -279,7 +279,7 @@ public class moveItemControl : MonoBehaviour
     private eMoveDir emoveDir;
     void pauseCatRecover(string eventName, object data)
     {
-        timePerFrame  =   0.0166666675f;
+        timePerFrame  =   1 / 60f;
         int len = transform.childCount;
         for (int i = 0; i<len; ++i)
         {
