@@ -29,7 +29,7 @@ public class UIManager : UnitySingleton<UIManager>
             return null;
         }
         // Each call makes a new instance, so showing the same screen twice gives two copies.
-        GameObject ui = Instantiate(uiObj) as GameObject;
+        GameObject ui = Instantiate(uiObj);
         ui.name = name;
         // Passing false keeps the prefab's local layout instead of its world position.
         ui.transform.SetParent(canvas.transform, false);

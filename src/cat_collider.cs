@@ -125,7 +125,7 @@ public class cat_collider : MonoBehaviour
         c.catAnimator.speed = 0;
         int restartTimeCount = 8;
         c.catTransform.localScale = UnitySingleton<eachlevelData>.Instance.catFaceDir;
-        c.catTransform.position = (Vector3)c.catInitPos ;
+        c.catTransform.position = c.catInitPos;
         
 
         // This reads the renderer on the controller's object, while the position and scale changes

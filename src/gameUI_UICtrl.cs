@@ -76,9 +76,8 @@ public class gameUI_UICtrl : UICtrl
         view["maskBg"].transform.localPosition = Vector3.zero;
         view["joyStick_ui"].gameObject.SetActive(false);
         TMP_Text time = view["completeUI/bg/time/showtime"].GetComponent<TMP_Text>();
-        string showTime = " ";
         var completedLevel = (levelData)data;
-        time.text = showTime + completedLevel.CompleteTime.ToString("f2")+" s";
+        time.text = " " + completedLevel.CompleteTime.ToString("f2")+" s";
     }
     private void showJoystickInLevel(string eventName, object data)
     {

@@ -25,13 +25,13 @@ public class initPortalParticle : MonoBehaviour
     {
 
         // Expects the level GameObject as data, with the portal at Grid/objects/portal.
-        Transform portal = ((GameObject)(data)).transform.Find("Grid/objects/portal");
+        Transform portal = ((GameObject)data).transform.Find("Grid/objects/portal");
         if (portal != null)
         {
             Vector2 offset = portal.GetComponent<Collider2D>().offset;
             // Placed at the centre of the portal collider: its world position plus the collider
             // offset.
-            transform.position = (Vector3)((Vector2)portal.position + offset);
+            transform.position = (Vector2)portal.position + offset;
         }
         
     }
