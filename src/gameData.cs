@@ -52,10 +52,10 @@ public class gameData
         string dataPath = Application.persistentDataPath + "/" + "gameData" + ".lostcat";
         if (!File.Exists(dataPath))//文件不存在
         {
-            playerData m_Encounter = new playerData(1, 0, 0);
+            playerData newPlayerData = new playerData(1, 0, 0);
 
-            saveData(m_Encounter);
-            return m_Encounter;
+            saveData(newPlayerData);
+            return newPlayerData;
         }
         // Defaults are set first, so fields missing from the JSON keep them. If JsonUtility
         // rejects the text, a fresh level-1 save is used instead.
