@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The jobs around the levels, through the scene as the stand-in Player builds it.</summary>
+/// <summary>The menus, the level list, sounds and logs, through the scene as the stand-in Player builds it.</summary>
 public class MenuTests
 {
     const string Menu = "Canvas/mainUI/mainMenu/";

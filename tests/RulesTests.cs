@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on that need no scene: the save, the event bus, the resource cache and the tween.</summary>
+/// <summary>The rules the game rests on that need no scene: the save, the event bus, the resource cache and the tween.</summary>
 public class RulesTests
 {
     public RulesTests()
